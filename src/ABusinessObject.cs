@@ -1,4 +1,3 @@
-using OakLeaf.MM.Main.Framework;
 using OakLeaf.MM.Main.Business;
 using OakLeaf.MM.Main.Data;
 

@@ -3,8 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using OakLeaf.MM.Main.Business;
 using OakLeaf.MM.Main.Data;
-using OakLeaf.MM.Main.Framework;
-using IOTStrLib;
+using IOT.IOTStrLib;
 
 namespace BridaRel
 {

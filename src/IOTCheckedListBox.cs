@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Resources;
 using System.Windows.Forms;
 using Microsoft.Win32; 
-using OakLeaf.MM.Main.Framework;
 using OakLeaf.MM.Main.Windows.Forms;
 namespace BridaRel
 {

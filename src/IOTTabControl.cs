@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace BridaRel
+{
+	/// <summary>
+	/// The library's TabControl; the command bars leave it alone when they switch edit mode.
+	/// </summary>
+	public class IOTTabControl : TabControl
+	{
+	}
+}
