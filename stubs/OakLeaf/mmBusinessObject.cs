@@ -113,12 +113,13 @@ namespace OakLeaf.MM.Main.Business
 			{
 				return mmSaveDataResult.SaveFailed;
 			}
+			DataRow[] changed = table.Select(null, null, DataViewRowState.ModifiedCurrent | DataViewRowState.Added | DataViewRowState.Deleted);
 			try
 			{
 				using (SqliteConnection connection = OpenConnection())
 				using (SqliteTransaction transaction = connection.BeginTransaction())
 				{
-					foreach (DataRow row in table.Rows)
+					foreach (DataRow row in changed)
 					{
 						SaveRow(connection, table, row);
 					}
@@ -129,7 +130,11 @@ namespace OakLeaf.MM.Main.Business
 			{
 				return mmSaveDataResult.SaveFailed;
 			}
-			table.AcceptChanges();
+			// Row by row, so the binding position stays on the saved record.
+			foreach (DataRow row in changed)
+			{
+				row.AcceptChanges();
+			}
 			return mmSaveDataResult.SaveSucceeded;
 		}
 
