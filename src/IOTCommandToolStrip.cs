@@ -748,7 +748,7 @@ namespace BridaRel
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
-		protected void ToolStripItemClickedEventHandler(object sender, ToolStripItemClickedEventArgs e)
+		protected override void ToolStripItemClickedEventHandler(object sender, ToolStripItemClickedEventArgs e)
 		{
 			if (ParentForm != null)
 			{
@@ -902,6 +902,12 @@ namespace BridaRel
 		/// </summary>
 		protected virtual void setDefaults()
 		{
+			setButtonsInOrder();
+
+			setDefaultIgnoredControls();
+			setDefaultDisabledOnEdit();
+			setDefaultHiddenOnEdit();
+			setDefaultShownOnEdit();
 			setDefaultIgnoredTypes();
 
 			if (AlwaysEditing)
@@ -1021,10 +1027,13 @@ namespace BridaRel
 			{
 				foreach (ToolStripItem item in Items)
 				{
-					// The height and width are computed but never applied to the strip.
-					height = Math.Max(height, item.Size.Height + item.Size.Height * 2);
-					width = width + item.Size.Width;
+					// As on the ToolBar: the item height plus twice its top offset, and the
+					// summed widths of the items shown.
+					height = Math.Max(height, item.Size.Height + item.Bounds.Top * 2);
+					width = width + (item.Available ? item.Size.Width : 0);
 				}
+				SetBounds((Parent == null) ? Left : (Parent.Width / 2) - (SingleRowAutoSize ? width : Width) / 2, Top, width, height,
+					(BoundsSpecified)((AutoCenter ? (int)BoundsSpecified.X : 0) | (SingleRowAutoSize ? (int)(BoundsSpecified.Width | BoundsSpecified.Height) : 0)));
 			}
 		}
 
@@ -1080,11 +1089,33 @@ namespace BridaRel
 						{
 							enableControls(ctl, enabled);
 						}
-						// Legacy ToolBar buttons are not Controls, so they are handled here using
+						// ToolBar buttons and ToolStrip items are not Controls, so they are handled here using
 						// the same lists.
 						if (thing is ToolBar)
 						{
 							foreach (ToolBarButton item in ((ToolBar)thing).Buttons)
+							{
+								if (DisabledOnEdit.Contains(item))
+								{
+									item.Enabled = !enabled;
+								}
+								else if (!IgnoredControls.Contains(item))
+								{
+									item.Enabled = enabled;
+								}
+								if (HiddenOnEdit.Contains(item))
+								{
+									item.Visible = !enabled;
+								}
+								else if (ShownOnEdit.Contains(item))
+								{
+									item.Visible = enabled;
+								}
+							}
+						}
+						else if (thing is ToolStrip)
+						{
+							foreach (ToolStripItem item in ((ToolStrip)thing).Items)
 							{
 								if (DisabledOnEdit.Contains(item))
 								{
@@ -1601,6 +1632,7 @@ namespace BridaRel
 			this.ToolStripImageList.Images.SetKeyName(10, "Print.png");
 			this.ToolStripImageList.Images.SetKeyName(11, "Save.png");
 			this.ToolStripImageList.Images.SetKeyName(12, "Undo.png");
+			this.ImageList = this.ToolStripImageList;
 			// 
 			// IOTCommandToolStrip
 			// 

@@ -67,6 +67,7 @@ namespace BridaRel
             this.ToolStripImageList.Images.SetKeyName(10, "");
             this.ToolStripImageList.Images.SetKeyName(11, "");
             this.ToolStripImageList.Images.SetKeyName(12, "");
+            this.ImageList = this.ToolStripImageList;
             this.ResumeLayout(false);
 
 		}

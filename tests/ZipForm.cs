@@ -52,4 +52,12 @@ static class Click
 			.Invoke(bar, new object[] { new ToolBarButtonClickEventArgs(button) });
 		Application.DoEvents();
 	}
+
+	/// <summary>Raises the strip's ItemClicked as a mouse click on the item does.</summary>
+	public static void On(ToolStrip strip, ToolStripItem item)
+	{
+		typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+			.Invoke(strip, new object[] { new ToolStripItemClickedEventArgs(item) });
+		Application.DoEvents();
+	}
 }

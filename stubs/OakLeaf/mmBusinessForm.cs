@@ -70,8 +70,10 @@ namespace OakLeaf.MM.Main.Windows.Forms
 			}
 		}
 
+		/// <summary>Validates the form's controls, so their bindings take the values typed, then saves.</summary>
 		public mmSaveDataResult Save(mmBaseBusinessObject bizObj)
 		{
+			ValidateChildren();
 			return bizObj.SaveDataSet();
 		}
 
