@@ -38,9 +38,10 @@ namespace BridaRel
 		public string BindingValueSourceMember { get; set; }
 
 		/// <summary>
-		/// Once the combo box is on a business form, the list is filled and the value bound.
+		/// The first time the combo box shows on a business form, the list is filled and the value
+		/// bound.
 		/// </summary>
-		protected override void OnBindingContextChanged(EventArgs e)
+		protected override void OnVisibleChanged(EventArgs e)
 		{
 			mmBusinessForm form = FindForm() as mmBusinessForm;
 			if (form != null && DataSource == null && !string.IsNullOrEmpty(BindingSource))
@@ -58,7 +59,7 @@ namespace BridaRel
 					DataBindings.Add("SelectedValue", valueSource.GetCurrentDataSet(), valueSource.CurrentTableName + "." + BindingValueSourceMember);
 				}
 			}
-			base.OnBindingContextChanged(e);
+			base.OnVisibleChanged(e);
 		}
 	}
 }

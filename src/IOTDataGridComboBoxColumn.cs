@@ -198,6 +198,15 @@ namespace BridaRel
             PaintText(g, bounds, tmp, alignToRight);
         }
 
+        /// <summary>
+        /// The grid paints through this overload; Mono's base paints nothing here, so it is sent on
+        /// to the overload above, as .NET's base does.
+        /// </summary>
+        protected override void Paint(Graphics g, Rectangle bounds, CurrencyManager source, int rowNum, Brush backBrush, Brush foreBrush, bool alignToRight)
+        {
+            Paint(g, bounds, source, rowNum, alignToRight);
+        }
+
         private void PaintText(Graphics g, Rectangle bounds, string text, bool alignToRight)
         {
             Brush backBr = new SolidBrush(DataGridTableStyle.BackColor);

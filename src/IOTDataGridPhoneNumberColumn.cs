@@ -44,9 +44,8 @@ namespace BridaRel
 			// Override the column's Paint method
 			try
 			{
-        // Row 0 is never read, so it is drawn with whatever number was stored by the last paint.
-        if (rowNum > 0)
-				{	// if not the first row
+        if (rowNum >= 0)
+				{
 					object val = this.GetColumnValueAtRow(source, rowNum);	
 					if(val != null)
 					{
