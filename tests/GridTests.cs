@@ -46,10 +46,8 @@ public class GridTests : IDisposable
 		// As the message loop does: a key the grid does not take before dispatch goes to its window.
 		if (!grid.PreProcessMessage(ref message))
 		{
-			typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-				.Invoke(grid, new object[] { message });
+			Window.Send(grid, 0x100, (int)key);
 		}
-		Application.DoEvents();
 	}
 
 	private Bitmap Cell(int row, int column)

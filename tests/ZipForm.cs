@@ -61,3 +61,23 @@ static class Click
 		Application.DoEvents();
 	}
 }
+
+static class Window
+{
+	/// <summary>Hands a message to the control's window procedure, as the message loop does.</summary>
+	public static void Send(Control control, int message, int wParam)
+	{
+		typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)
+			.Invoke(control, new object[] { Message.Create(control.Handle, message, (IntPtr)wParam, IntPtr.Zero) });
+		Application.DoEvents();
+	}
+
+	/// <summary>Types the text as WM_CHAR messages.</summary>
+	public static void Type(Control control, string text)
+	{
+		foreach (char c in text)
+		{
+			Send(control, 0x102, c);
+		}
+	}
+}
