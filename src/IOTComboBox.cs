@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.ComponentModel;
 using System.Windows.Forms;
 using OakLeaf.MM.Main.Business;
