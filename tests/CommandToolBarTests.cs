@@ -49,10 +49,14 @@ public class CommandToolBarTests
 			Click.On(bar, bar.btnEdit);
 			form.CityBox.Focus();
 			form.CityBox.Text = "Gotham";
+			form.ZipBox.Focus();
 			Click.On(bar, bar.btnUndo);
 			Assert.Equal("New York", form.CityBox.Text);
 			Assert.True(form.CityBox.ReadOnly);
 
+			Click.On(bar, bar.btnEdit);
+			Click.On(bar, bar.btnSave);
+			Assert.Equal("New York", TestDatabase.Scalar("SELECT City FROM AllZips WHERE Zip = '10001'"));
 			Click.On(bar, bar.btnEdit);
 			form.CityBox.Focus();
 			form.CityBox.Text = "Gotham";

@@ -55,6 +55,7 @@ public class CommandToolStripTests
 			Click(strip.btnEdit);
 			form.CityBox.Focus();
 			form.CityBox.Text = "Gotham";
+			form.ZipBox.Focus();
 			Click(strip.btnUndo);
 			Assert.Equal("New York", form.CityBox.Text);
 

@@ -42,7 +42,10 @@ namespace OakLeaf.MM.Main.Windows.Forms
 			return businessObjects.Find(bizObj => bizObj.GetType().Name == name);
 		}
 
-		/// <summary>Moves the primary business object's binding position, or repaints the form.</summary>
+		/// <summary>
+		/// Moves the primary business object's binding position, or shows its current record again in
+		/// the bound controls and repaints the form.
+		/// </summary>
 		public void NavigateData(mmNavigate navigate)
 		{
 			if (businessObjects.Count == 0 || businessObjects[0].GetCurrentDataSet() == null)
@@ -65,6 +68,7 @@ namespace OakLeaf.MM.Main.Windows.Forms
 					manager.Position = manager.Count - 1;
 					break;
 				default:
+					((CurrencyManager)manager).Refresh();
 					Refresh();
 					break;
 			}
