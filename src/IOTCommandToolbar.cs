@@ -1221,6 +1221,8 @@ namespace BridaRel
 					| (SingleRowAutoSize ? (int)BoundsSpecified.Width | (int)BoundsSpecified.Height : 0)
 					);
 
+				// A bar sized to one row of its buttons must not wrap them onto a second.
+				Wrappable = !SingleRowAutoSize;
 				this.SetBounds(toolbarLeft, Top, toolbarWidth, toolbarHeight, flags);
 			}
 		}

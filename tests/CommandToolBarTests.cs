@@ -87,6 +87,7 @@ public class CommandToolBarTests
 			Click.On(bar, bar.btnNext);
 			Assert.Equal(1, form.Records.Position);
 			Assert.Equal("Chicago", form.CityBox.Text);
+			Assert.Equal(bar.btnAdd.Rectangle.Top, bar.btnClose.Rectangle.Top);
 			Click.On(bar, bar.btnLast);
 			Assert.Equal(2, form.Records.Position);
 			Assert.False(bar.btnNext.Enabled || bar.btnLast.Enabled);
