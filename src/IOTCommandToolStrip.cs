@@ -4,6 +4,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Data;
 using System.Diagnostics;
+using System.Drawing;
 using System.Windows.Forms;
 using OakLeaf.MM.Main.Windows.Forms;
 using OakLeaf.MM.Main.Business;
@@ -1027,11 +1028,12 @@ namespace BridaRel
 			{
 				foreach (ToolStripItem item in Items)
 				{
-					// As on the ToolBar: the item height plus twice its top offset, and the
-					// summed widths of the items shown.
-					height = Math.Max(height, item.Size.Height + item.Bounds.Top * 2);
-					width = width + (item.Available ? item.Size.Width : 0);
+					// As on the ToolBar: the item's own height (not the one stretched to the strip)
+					// plus twice its top offset.
+					height = Math.Max(height, item.GetPreferredSize(Size.Empty).Height + item.Bounds.Top * 2);
 				}
+				// The strip's single-row width: its items shown, with its grip and padding.
+				width = GetPreferredSize(Size.Empty).Width;
 				SetBounds((Parent == null) ? Left : (Parent.Width / 2) - (SingleRowAutoSize ? width : Width) / 2, Top, width, height,
 					(BoundsSpecified)((AutoCenter ? (int)BoundsSpecified.X : 0) | (SingleRowAutoSize ? (int)(BoundsSpecified.Width | BoundsSpecified.Height) : 0)));
 			}
@@ -1154,8 +1156,10 @@ namespace BridaRel
 
 		public bool defaultAddRecord(object source, System.EventArgs e)
 		{
-			// Adding mode is entered before NewRow, so ListChanged will follow the new row's index
-			// while the row is appended.
+			// Save is enabled (it was disabled while the table had no rows) and adding mode is
+			// entered before NewRow, so ListChanged will follow the new row's index while the row
+			// is appended.
+			btnSave.Enabled = true;
 			isAdding = true;
 			// A null result from NewRow is reported as failure, and the Refresh navigation then
 			// does not run. isAdding stays true in that case.

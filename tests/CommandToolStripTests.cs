@@ -23,13 +23,14 @@ public class CommandToolStripTests
 	}
 
 	[Fact]
-	public void AddTypeSaveWritesTheRowAndReturnsToViewing()
+	public void AddTypeSaveWritesTheFirstRowAndReturnsToViewing()
 	{
+		TestDatabase.Create();
 		using (ZipForm<IOTCommandToolStrip> form = NewForm())
 		{
 			IOTCommandToolStrip strip = form.Bar;
 			Click(strip.btnAdd);
-			Assert.True(strip.btnSave.Available && strip.btnUndo.Available && !strip.btnAdd.Available);
+			Assert.True(strip.btnSave.Available && strip.btnSave.Enabled && strip.btnUndo.Available && !strip.btnAdd.Available);
 			Assert.False(strip.btnDelete.Enabled || strip.btnFirst.Enabled || strip.btnNext.Enabled);
 			Assert.False(form.CityBox.ReadOnly);
 			form.ZipBox.Focus();
@@ -81,20 +82,22 @@ public class CommandToolStripTests
 	}
 
 	[Fact]
-	public void AutoCenterAndSingleRowAutoSizeFitTheStripToItsItems()
+	public void AutoCenterAndSingleRowAutoSizeShowAllItemsOnOneCentredRow()
 	{
 		using (ZipForm<IOTCommandToolStrip> form = NewForm())
 		{
 			IOTCommandToolStrip strip = form.Bar;
 			form.Width = 900;
 			strip.PerformLayout();
-			int width = 0;
+			int height = strip.Height;
+			strip.PerformLayout();
+			Assert.Equal(height, strip.Height);
+			Assert.InRange(height, strip.btnClose.Height, strip.btnClose.Height + 8);
+			Assert.Equal(form.Width / 2 - strip.Width / 2, strip.Left);
 			foreach (ToolStripItem item in strip.Items)
 			{
-				width += item.Available ? item.Width : 0;
+				Assert.True(!item.Available || item.Placement == ToolStripItemPlacement.Main, item.Name);
 			}
-			Assert.Equal(form.Width / 2 - width / 2, strip.Left);
-			Assert.InRange(strip.Width, width, width + 20);
 		}
 	}
 
