@@ -123,9 +123,9 @@ namespace BridaRel
 
         protected override void Edit(CurrencyManager source, int rowNum, Rectangle bounds, bool readOnly, string instantText, bool cellIsVisible)
         {
-            // The text is cleared first so a previous row's text does not show while the combo is
-            // placed.
-            cmbComboBox.Text = "";
+            // The selection is cleared first so a previous row's text does not show while the combo
+            // is placed, nor stand for a value the list lacks.
+            cmbComboBox.SelectedIndex = -1;
 
             if (!cellIsVisible)
             {

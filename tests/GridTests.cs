@@ -50,6 +50,14 @@ public class GridTests : IDisposable
 		}
 	}
 
+	/// <summary>Presses and releases the left button on the cell, as a mouse click does.</summary>
+	private void Click(int row, int column)
+	{
+		Rectangle cell = grid.GetCellBounds(row, column);
+		Window.Send(grid, 0x201, 1, (cell.Top + 3) << 16 | (cell.Left + 3));
+		Window.Send(grid, 0x202, 0, (cell.Top + 3) << 16 | (cell.Left + 3));
+	}
+
 	private Bitmap Cell(int row, int column)
 	{
 		Bitmap all = new Bitmap(grid.Width, grid.Height);
@@ -129,6 +137,7 @@ public class GridTests : IDisposable
 	[Fact]
 	public void OnlyTheCurrentRowStaysSelected()
 	{
+		// As the grid is made: a row change selects the row, which ends the cell's edit.
 		grid.SelectCurrentRowOnly = true;
 		Show(new DataGridTextBoxColumn { MappingName = "Name" });
 		grid.SelectRow(0);
@@ -179,17 +188,25 @@ public class GridTests : IDisposable
 		table.Rows[0]["Zip"] = "60601";
 		table.Rows[1]["Zip"] = "Chicago";
 		table.Rows[2]["Zip"] = "10001";
+		// As the grid is made: a row change selects the row, which ends the cell's edit.
+		grid.SelectCurrentRowOnly = true;
 		Show(new IOTDataGridComboBoxColumn(zips.GetCurrentDataSet().Tables["AllZips"], grid, "AllZips", "City", "Zip", null, null) { MappingName = "Zip" });
 		Assert.True(SamePixels(Cell(0, 0), Cell(1, 0)));
 		Assert.False(SamePixels(Cell(0, 0), Cell(2, 0)));
 
-		grid.CurrentCell = new DataGridCell(2, 0);
-		Application.DoEvents();
+		Click(2, 0);
 		IOTComboBox combo = grid.Controls.OfType<IOTComboBox>().Single();
+		Assert.True(combo.Visible);
 		Assert.Equal("New York", combo.Text);
 		combo.SelectedValue = "60601";
+		// Moving on commits the choice; cells whose values the list lacks are left as they are.
+		Type(Keys.Down);
+		Type(Keys.Up);
+		Type(Keys.Up);
 		grid.EndEdit();
 		Assert.Equal("60601", table.Rows[2]["Zip"]);
+		Assert.Equal(DBNull.Value, table.Rows[3]["Zip"]);
+		Assert.Equal("Chicago", table.Rows[1]["Zip"]);
 	}
 
 	[Fact]

@@ -65,10 +65,10 @@ static class Click
 static class Window
 {
 	/// <summary>Hands a message to the control's window procedure, as the message loop does.</summary>
-	public static void Send(Control control, int message, int wParam)
+	public static void Send(Control control, int message, int wParam, int lParam = 0)
 	{
 		typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)
-			.Invoke(control, new object[] { Message.Create(control.Handle, message, (IntPtr)wParam, IntPtr.Zero) });
+			.Invoke(control, new object[] { Message.Create(control.Handle, message, (IntPtr)wParam, (IntPtr)lParam) });
 		Application.DoEvents();
 	}
 

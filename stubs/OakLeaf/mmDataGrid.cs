@@ -26,7 +26,7 @@ namespace OakLeaf.MM.Main.Windows.Forms
 		/// <summary>Raised when the current row changes.</summary>
 		public event mmDataGridRowChangedDelegate RowChanged;
 
-		/// <summary>A click on a cell selects its row.</summary>
+		/// <summary>A click on a cell selects its row and leaves the cell being edited.</summary>
 		[DefaultValue(true)]
 		public bool SelectRowOnCellClick { get; set; } = true;
 
@@ -95,7 +95,10 @@ namespace OakLeaf.MM.Main.Windows.Forms
 			HitTestInfo hit = HitTest(e.X, e.Y);
 			if (SelectRowOnCellClick && hit.Type == HitTestType.Cell)
 			{
+				// Under Mono, Select ends the cell's edit: the clicked cell is made current again,
+				// so it stays in edit.
 				Select(hit.Row);
+				CurrentCell = new DataGridCell(hit.Row, hit.Column);
 			}
 		}
 	}
