@@ -483,9 +483,16 @@ namespace BridaRel
 				intTempSelStart = this.SelectionStart;
 				intTempPos = 0;
 				// Reapplying the mask to the whole text keeps it in mask form after every edit.
-				// TrimEnd with an empty array trims trailing whitespace, which drops the space
-				// padding added for unfilled placeholders.
-				this.Text = (ApplyInputMask(this.Text)).TrimEnd(new char[0]);
+				// The text is cut after the last filled placeholder and the literals that follow
+				// it, which drops the space padding added for unfilled placeholders (a position
+				// is unfilled where it matches the mask applied to no text), even where a literal
+				// ends the mask. TrimEnd with an empty array then trims trailing whitespace.
+				string strMasked = ApplyInputMask(this.Text);
+				string strUnfilled = ApplyInputMask(string.Empty);
+				int intEnd = strMasked.Length;
+				while (intEnd > 0 && strMasked[intEnd - 1] == strUnfilled[intEnd - 1]) intEnd--;
+				while (intEnd < strMasked.Length && strUnfilled[intEnd] == this.InputMask[intEnd]) intEnd++;
+				this.Text = strMasked.Substring(0, intEnd).TrimEnd(new char[0]);
 				// When the caret sits at mask length + 1 it is kept as it is. Otherwise the caret
 				// is moved to just after the character that was typed.
 				if (intTempSelStart != this.InputMask.Length + 1)

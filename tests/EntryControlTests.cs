@@ -55,6 +55,13 @@ public class EntryControlTests : IDisposable
 		Window.Type(box, "5559876543");
 		other.Focus();
 		Assert.Equal("(555) 987-6543", table.Rows[0]["Phone"]);
+
+		// A mask that ends with a literal leaves room to type up to it.
+		box.Focus();
+		box.InputMask = "(999)";
+		box.Text = "";
+		Window.Type(box, "123");
+		Assert.Equal("(123)", box.Text);
 	}
 
 	[Fact]
