@@ -592,8 +592,18 @@ namespace BridaRel
 					string tableName = value.CurrentTableName;
 					if (FormBindingContext != null)
 					{
+						PrimaryBusinessObject.StateChange -= new mmBusinessStateChangeDelegate(PrimaryBusinessObject_StateChange);
 						FormBindingContext.PositionChanged -= positionChangedEvent;
-						((DataRowView)FormBindingContext.Current).DataView.ListChanged -= listChangedEvent;
+						FormBindingContext.CurrentChanged -= bindListChangedEvent;
+						// Current throws IndexOutOfRangeException when the old list has no rows;
+						// there is then no DataView to detach from.
+						try
+						{
+							((DataRowView)FormBindingContext.Current).DataView.ListChanged -= listChangedEvent;
+						}
+						catch (IndexOutOfRangeException)
+						{
+						}
 					}
 				}
 				// The old object's handlers are detached above, before the field is replaced.
@@ -887,6 +897,8 @@ namespace BridaRel
 			{
 				try
 				{
+					// Detached first, so a view that is already hooked is not hooked twice.
+					((DataRowView)FormBindingContext.Current).DataView.ListChanged -= listChangedEvent;
 					((DataRowView)FormBindingContext.Current).DataView.ListChanged += listChangedEvent;
 				}
 				catch (IndexOutOfRangeException)
@@ -1411,9 +1423,10 @@ namespace BridaRel
 				res = PrimaryBusinessObject.SaveDataSet();
 			else
 				res = form.Save(PrimaryBusinessObject);
-			// A failed save keeps the toolbar in adding/editing mode so the user can correct the
-			// record. Only SaveSucceeded leaves it.
-			isAdding = isEditing = !(res == mmSaveDataResult.SaveSucceeded);
+			// A failed save keeps the toolbar in its adding or editing mode so the user can correct
+			// the record. Only SaveSucceeded leaves it.
+			if (res == mmSaveDataResult.SaveSucceeded)
+				isAdding = isEditing = false;
 			return res == mmSaveDataResult.SaveSucceeded;
 		}
 

@@ -29,6 +29,11 @@ public class CommandToolStripTests
 		using (ZipForm<IOTCommandToolStrip> form = NewForm())
 		{
 			IOTCommandToolStrip strip = form.Bar;
+			// The business object is replaced, and put back, while its list has no rows.
+			AllZips other = new AllZips();
+			other.GetAllZips();
+			strip.PrimaryBusinessObject = other;
+			strip.PrimaryBusinessObject = form.Zips;
 			Click(strip.btnAdd);
 			Assert.True(strip.btnSave.Available && strip.btnSave.Enabled && strip.btnUndo.Available && !strip.btnAdd.Available);
 			Assert.False(strip.btnDelete.Enabled || strip.btnFirst.Enabled || strip.btnNext.Enabled);
