@@ -817,6 +817,7 @@ namespace BridaRel
 				if (FormBindingContext != null)
 				{
 					FormBindingContext.PositionChanged -= positionChangedEvent;
+					FormBindingContext.CurrentChanged -= bindListChangedEvent;
 					// Current throws IndexOutOfRangeException when the list has no rows. In that
 					// case there is no DataView to detach from, so the exception is ignored.
 					try
@@ -1019,6 +1020,8 @@ namespace BridaRel
 			{
 				try
 				{
+					// Detached first, so a view that is already hooked is not hooked twice.
+					((DataRowView)FormBindingContext.Current).DataView.ListChanged -= listChangedEvent;
 					((DataRowView)FormBindingContext.Current).DataView.ListChanged += listChangedEvent;
 				}
 				catch (IndexOutOfRangeException)
@@ -1601,9 +1604,10 @@ namespace BridaRel
 			{
 				result = businessForm.Save(PrimaryBusinessObject);
 			}
-			// A failed save leaves the toolbar in add/edit mode so the user can correct the
+			// A failed save leaves the toolbar in its add or edit mode so the user can correct the
 			// record. Only a Success result returns it to viewing mode.
-			isAdding = isEditing = (result != mmSaveDataResult.Success);
+			if (result == mmSaveDataResult.Success)
+				isAdding = isEditing = false;
 			return (result == mmSaveDataResult.Success);
 		}
 
@@ -1619,8 +1623,8 @@ namespace BridaRel
 		protected virtual void setButtonsInOrder()
 		{
 			// The designer added the buttons in a different order and without the navigation
-			// buttons. The list is cleared and rebuilt in the order shown, which puts navigation
-			// between Delete and Find.
+			// buttons. The list is cleared and rebuilt in the order shown, which puts navigation,
+			// with Find in its middle, between Delete and Print.
 			Buttons.Clear();
 			setButtonsInOrder(btnAdd, btnSave, btnEdit, btnUndo, btnDelete, btnFirst, btnPrior, btnFind, btnNext, btnLast
 				 , btnPrint, btnEmail, btnClose);
