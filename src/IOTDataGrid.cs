@@ -25,6 +25,7 @@ namespace BridaRel
         private bool enableincrementalsearching = true;
         private bool selectcurrentrow = true;
         private bool allowDelete;
+        private bool repaintRequested;
 
         protected bool isMouseDown;
 
@@ -37,6 +38,8 @@ namespace BridaRel
             this.SearchTextResetTimer.Elapsed += new System.Timers.ElapsedEventHandler(ResetSearchText);
             this.SearchTextResetTimer.Enabled = false;
             this.SearchTextResetTimer.AutoReset = false;
+            // Elapsed runs on the grid's own thread, so the reset cannot race the typed keys.
+            this.SearchTextResetTimer.SynchronizingObject = this;
         }
 
         protected override void Dispose(bool disposing)
@@ -67,17 +70,23 @@ namespace BridaRel
 
         /// <summary>
         /// Painting errors are swallowed and a repaint is requested instead, so a transient binding
-        /// error does not bring down the form.
+        /// error does not bring down the form. One repaint is requested per run of failures, so an
+        /// error that keeps recurring does not repaint without end.
         /// </summary>
         protected override void OnPaint(PaintEventArgs pe)
         {
             try
             {
                 base.OnPaint(pe);
+                repaintRequested = false;
             }
             catch
             {
-                this.Invalidate();
+                if (!repaintRequested)
+                {
+                    repaintRequested = true;
+                    this.Invalidate();
+                }
             }
         }
 
@@ -134,7 +143,7 @@ namespace BridaRel
                             // Only the first sort column is used, with its direction and brackets
                             // stripped, e.g. "[Name] DESC, Id" gives Name. If the view is
                             // unsorted, the last sort column found is kept.
-                            SortColumnField = dv.Sort.Split(new char[] { ' ' }, 2)[0].Replace("[", "").Replace("]", "");
+                            SortColumnField = dv.Sort.Split(',')[0].Trim().Split(' ')[0].Replace("[", "").Replace("]", "");
                         }
 
                         // String columns match by prefix, with quotes doubled. Other types must
@@ -154,8 +163,8 @@ namespace BridaRel
                         if (foundRows.Length > 0)
                         {
                             // The first match in sort order is looked up again in the view to get
-                            // its row position there.
-                            intRow = dv.Find(foundRows[0][SortColumnField]);
+                            // its row position there, by its values in every sort column.
+                            intRow = dv.Find(Array.ConvertAll(dv.Sort.Split(','), column => foundRows[0][column.Trim().Split(' ')[0].Replace("[", "").Replace("]", "")]));
                         }
                         else
                         {

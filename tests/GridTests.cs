@@ -111,6 +111,11 @@ public class GridTests : IDisposable
 		Type(Keys.D3);
 		Type(Keys.D0);
 		Assert.Equal("Alice", view[grid.CurrentRowIndex]["Name"]);
+
+		grid.ResetSearchText();
+		view.Sort = "Name, Age";
+		Type(Keys.C);
+		Assert.Equal("Carol", view[grid.CurrentRowIndex]["Name"]);
 	}
 
 	[Fact]
@@ -121,6 +126,8 @@ public class GridTests : IDisposable
 		grid.SearchTextResetTime = 50;
 		Type(Keys.B);
 		System.Threading.Thread.Sleep(300);
+		// The message loop runs during the pause.
+		Application.DoEvents();
 		Type(Keys.C);
 		Assert.Equal(3, grid.CurrentRowIndex);
 	}
