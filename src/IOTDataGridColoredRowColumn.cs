@@ -49,6 +49,7 @@ namespace BridaRel
 		protected override void Paint(Graphics gGraphic,Rectangle bounds,CurrencyManager source, int rowNum, Brush backBrush, Brush foreBrush, bool alignToRight)
 		{
 			// Override the column's Paint method
+			bool ownBrushes = false;
 			try
 			{
 			    object val = this.GetColumnValueAtRow(source, rowNum);
@@ -57,6 +58,7 @@ namespace BridaRel
 				{
           backBrush = new SolidBrush(columnBackColor(rowNum));
           foreBrush = new SolidBrush(columnForeColor(rowNum));
+          ownBrushes = true;
 				}
 
 			}
@@ -69,6 +71,12 @@ namespace BridaRel
 				// Hands the chosen brushes to the base painter, so the text is drawn the usual
 				// way.
 				base.Paint(gGraphic, bounds, source, rowNum, backBrush, foreBrush, alignToRight);
+				// Only the brushes made here are released; the grid's own stay in its hands.
+				if (ownBrushes)
+				{
+					backBrush.Dispose();
+					foreBrush.Dispose();
+				}
 			}
 				
 		}

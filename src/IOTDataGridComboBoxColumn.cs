@@ -76,6 +76,7 @@ namespace BridaRel
                     fltMaxStringWidth = sizfltMaxSize.Width;
                 }
             }
+            g.Dispose();
 
             this.dvDataView = dv;
             this.strBindingSourceDisplayMember = displayMemberColumn;
@@ -244,6 +245,8 @@ namespace BridaRel
             g.DrawString(text, this.DataGridTableStyle.DataGrid.Font, foreBrush, boundingRect, format);
 
             format.Dispose();
+            backBr.Dispose();
+            foreBrush.Dispose();
         }
 
         private string GetText(object val)

@@ -54,6 +54,7 @@ namespace BridaRel
       // Starts as an empty string so the finally block can still call ToString if reading the
       // value throws.
       object val = string.Empty;
+      bool ownBrushes = false;
 
       // Override the column's Paint method
       try
@@ -84,6 +85,7 @@ namespace BridaRel
             backBrush = new SolidBrush(ValidBackColor);
             foreBrush = new SolidBrush(ValidForeColor);
           }
+          ownBrushes = true;
 				}
 
 			}
@@ -97,6 +99,12 @@ namespace BridaRel
 			{
 				// Call the object the PaintText procedures
         PaintText(gGraphic,bounds,val.ToString(),backBrush,foreBrush,alignToRight);
+				// Only the brushes made here are released; the grid's own stay in its hands.
+				if (ownBrushes)
+				{
+					backBrush.Dispose();
+					foreBrush.Dispose();
+				}
 			}
 				
 		}
