@@ -89,7 +89,11 @@ namespace BridaRel
             set
             {
                 _format = value;
-                SetFormat();
+                // While the null text shows, the new format waits until a date is set again.
+                if (!_isNull)
+                {
+                    SetFormat();
+                }
                 OnFormatChanged(EventArgs.Empty);
             }
         }
@@ -97,7 +101,15 @@ namespace BridaRel
         public new string CustomFormat
         {
             get { return _customFormat; }
-            set { _customFormat = value; }
+            set
+            {
+                _customFormat = value;
+                // Applied at once when Format is already Custom, unless the null text shows.
+                if (_format == DateTimePickerFormat.Custom && !_isNull)
+                {
+                    SetFormat();
+                }
+            }
         }
 
         [Browsable(true), Category("Behavior"), Description("The string used to display null values in the control"), DefaultValue(" ")]
