@@ -44,11 +44,11 @@ namespace OakLeaf.MM.Main.Windows.Forms
 
 		/// <summary>
 		/// Moves the primary business object's binding position, or shows its current record again in
-		/// the bound controls and repaints the form.
+		/// the bound controls and repaints the form; a closed form is left alone.
 		/// </summary>
 		public void NavigateData(mmNavigate navigate)
 		{
-			if (businessObjects.Count == 0 || businessObjects[0].GetCurrentDataSet() == null)
+			if (IsDisposed || businessObjects.Count == 0 || businessObjects[0].GetCurrentDataSet() == null)
 			{
 				return;
 			}
