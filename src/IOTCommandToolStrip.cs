@@ -69,7 +69,7 @@ namespace BridaRel
 		protected string _undoConfirmMessage = "Are you sure you want to undo changes to this record?";
 		protected string _undoConfirmCaption = "Confirm";
 
-		#endregion Private Variables
+		#endregion Protected Variables
 
 		#region Public Events
 
@@ -588,8 +588,6 @@ namespace BridaRel
 			{
 				if (value != null)
 				{
-					DataSet ds = value.GetCurrentDataSet();
-					string tableName = value.CurrentTableName;
 					if (FormBindingContext != null)
 					{
 						PrimaryBusinessObject.StateChange -= new mmBusinessStateChangeDelegate(PrimaryBusinessObject_StateChange);
@@ -1175,11 +1173,7 @@ namespace BridaRel
 			isAdding = true;
 			// A null result from NewRow is reported as failure, and the Refresh navigation then
 			// does not run. isAdding stays true in that case.
-			DataSet res = PrimaryBusinessObject.NewRow(defaultValues());
-			if (res != null)
-				return true;
-			else
-				return false;
+			return PrimaryBusinessObject.NewRow(defaultValues()) != null;
 		}
 
 		public bool defaultAfterAddRecord(object source, System.EventArgs e)
@@ -1258,7 +1252,6 @@ namespace BridaRel
 
 			if (PrimaryBusinessObject != null)
 			{
-				PrimaryBusinessObject.GetCurrentDataSet();
 				int newpos;
 				switch (e.Position)
 				{
@@ -1435,7 +1428,7 @@ namespace BridaRel
 			return true;
 		}
 
-		#endregion Handler Methods
+		#endregion Default Handler Methods
 
 		#region Helper Methods
 

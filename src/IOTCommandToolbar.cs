@@ -801,11 +801,6 @@ namespace BridaRel
 			get { return _primaryBusinessObject; }
 			set
 			{
-				if (value != null)
-				{
-					DataSet ds = value.GetCurrentDataSet();
-					string tableName = value.CurrentTableName;
-				}
 				if (PrimaryBusinessObject != null)
 				{
 					PrimaryBusinessObject.StateChange -= stateChangedEvent;
@@ -1413,7 +1408,6 @@ namespace BridaRel
 			bool result = false;
 			if (PrimaryBusinessObject != null)
 			{
-				DataSet ds = PrimaryBusinessObject.GetCurrentDataSet();
 				int currentPosition;
 				switch (e.Position)
 				{
