@@ -37,7 +37,7 @@ namespace BridaRel
 
       // Get the dataset for the combo box
       IDbDataParameter pmtZip = CreateParameter("@Zip", strZip);
-      DataSet dstZip = (DataSet)(mmDataSet)GetDataSet
+      DataSet dstZip = GetDataSet
                                             (
                                               @"SELECT AllZips.City,
                                                               AllZips.StateCode 
