@@ -176,7 +176,7 @@ namespace BridaRel
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             base.OnKeyPress(e);
-            if (e.KeyChar == (char)13)
+            if (e.KeyChar == (char)Keys.Enter)
             {
                 ProcessEnterKey();
             }

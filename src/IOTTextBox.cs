@@ -136,21 +136,18 @@ namespace BridaRel
 				{
 					value = string.Empty;
 				}
-				TextChangedEventArgs txtargs = new TextChangedEventArgs(this._inputMask, value);
 				// The change event is raised only when the mask actually differs. The mask is
 				// still stored either way.
 				if (!value.Equals(this._inputMask))
 				{
 					InputMaskChangedEvent(this, new TextChangedEventArgs(this._inputMask, value));
 				}
+				this._inputMask = value;
+				// MaxLength follows the mask length so typing cannot exceed it. Clearing the
+				// mask leaves the previous MaxLength in place.
+				if (this._inputMask.Length > 0)
 				{
-					this._inputMask = txtargs.NewText;
-					// MaxLength follows the mask length so typing cannot exceed it. Clearing the
-					// mask leaves the previous MaxLength in place.
-					if (this._inputMask.Length > 0)
-					{
-						this.MaxLength = this._inputMask.Length;
-					}
+					this.MaxLength = this._inputMask.Length;
 				}
 			}
 		}
@@ -557,8 +554,7 @@ namespace BridaRel
 
 			base.OnKeyPress(e);
 
-			// Enter arrives here as character 13.
-			if (e.KeyChar == (char)13)
+			if (e.KeyChar == (char)Keys.Enter)
 			{
 				ProcessEnterKey();
 			}
